@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// The game's log, written through Debug.Log. bo is the same logger under the name that ab.cs uses.
+/// </summary>
+public class Logger
+{
+    public static void Log(string text)
+    {
+        Debug.Log(text);
+    }
+}
+
+public class bo : Logger
+{
+}
