@@ -692,7 +692,7 @@ public class MoveController
                         {
                             value.Finished = true;
                             scores[i] += currentLevel.VALUE_FINISH;
-                            state._finishedBalls[i]++;
+                            state._finishedBalls[player]++;
                         }
                         scores[i] += steps * currentLevel.VALUE_NORMAL[i];
                     }

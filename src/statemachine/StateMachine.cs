@@ -73,7 +73,7 @@ namespace statemachine
 
         /// <summary>
         /// The lookup comes first, so an unknown key throws before any OnExit. Changing to the
-        /// current state calls OnExit but not OnEnter.
+        /// current state leaves and enters it again.
         /// </summary>
         public void ChangeState( string key )
         {
@@ -84,14 +84,11 @@ namespace statemachine
                 m_state.OnExit( this );
             }
 
-            if( m_state != newState )
-            {
-                m_state = newState;
+            m_state = newState;
 
-                m_currentState = key;
+            m_currentState = key;
 
-                m_state.OnEnter( this );
-            }              
+            m_state.OnEnter( this );
         }
 
         public void Update()
