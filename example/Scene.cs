@@ -11,7 +11,7 @@ public class Scene
 {
     public const float FRAME = 1f / 30f;
     // The game time that runs after each command.
-    public const float COMMAND_TIME = 4f;
+    public const float COMMAND_TIME = 4.5f;
 
     public readonly GameGrid Grid;
     public readonly GameCanvas Canvas;

@@ -46,6 +46,7 @@ public class GameGrid : MonoBehaviour
     private int m_player;
     private int m_rounds;
     private int m_bolt = 1;
+    private int m_tutorial;
     private GameObject[,] m_cells = new GameObject[bw.NUM_BOLTS + 2, bw.NUM_PIECES];
     private GameObject[,] m_balls = new GameObject[bw.NUM_PLAYERS, bw.NUM_BALLS];
 
@@ -100,6 +101,21 @@ public class GameGrid : MonoBehaviour
         }
         Settings.InitSettings();
         SetGfxQuality(m_gss._graphicsQuality);
+        // The demo: the computer plays both sides with the tutorial until Start is pressed.
+        _DemoMode = true;
+        Canvas.EnableDemo(true);
+        Settings.SetPlayerModeEnable(false);
+        NewGame();
+        Canvas.EnableBtnStart(true);
+    }
+
+    private void EndDemo()
+    {
+        _DemoMode = false;
+        Canvas.ShowTutorial(-1);
+        Canvas.EnableDemo(false);
+        Settings.SetPlayerModeEnable(true);
+        Canvas.EnableBtnStart(false);
         LoadGame();
     }
 
@@ -143,7 +159,7 @@ public class GameGrid : MonoBehaviour
 
     /// <summary>
     /// "settings" and "gameCanvas" switch between the two canvases, "yes" and "no" answer the
-    /// modal dialog; every other button goes to the current phase of the turn.
+    /// modal dialog, "start" ends the demo; every other button goes to the current phase.
     /// </summary>
     public void BtnPress(string name)
     {
@@ -158,6 +174,10 @@ public class GameGrid : MonoBehaviour
         {
             ModalCanvas.SetActive(false);
             m_modalCallback(name == "yes");
+        }
+        else if (name == "start" && _DemoMode)
+        {
+            EndDemo();
         }
         else
         {
@@ -295,11 +315,12 @@ public class GameGrid : MonoBehaviour
         m_turnStart.Clone(m_board);
         ShowTexts();
         PlaySound(SOUND_DICE);
+        Tutorial(0);
     }
 
     private bool IsComputer(int player)
     {
-        return m_gss._playerMode == 0 && player == 1;
+        return _DemoMode || (m_gss._playerMode == 0 && player == 1);
     }
 
     private int[] Players()
@@ -383,6 +404,7 @@ public class GameGrid : MonoBehaviour
             }
         }
         Canvas.SetDebugText(count.ToString());
+        Tutorial(1);
     }
 
     /// <summary>
@@ -397,6 +419,7 @@ public class GameGrid : MonoBehaviour
         ShowBoard();
         ShowTexts();
         PlaySound(SOUND_BALLS);
+        Tutorial(2);
     }
 
     private void EndTurn()
@@ -406,7 +429,10 @@ public class GameGrid : MonoBehaviour
         {
             m_rounds--;
         }
-        SaveGame();
+        if (!_DemoMode)
+        {
+            SaveGame();
+        }
     }
 
     private bool IsGameOver()
@@ -421,6 +447,15 @@ public class GameGrid : MonoBehaviour
     {
         int lead = m_board._finishedBalls[0] - m_board._finishedBalls[1];
         return lead > 0 ? 0 : (lead < 0 ? 1 : -1);
+    }
+
+    private void Tutorial(int step)
+    {
+        if (_DemoMode)
+        {
+            m_tutorial = step;
+            Canvas.ShowTutorial(step);
+        }
     }
 
     private void PlaySound(int sound)
@@ -446,6 +481,10 @@ public class GameGrid : MonoBehaviour
         int winner = Winner();
         Canvas.LabelWinPlayer.text = winner < 0 ? string.Empty : Localization.LC.GetItem("player_" + winner);
         Canvas.LabelWinText.text = Localization.LC.GetItem(winner < 0 ? "draw" : "wins");
+        if (_DemoMode)
+        {
+            Canvas.ShowTutorial(m_tutorial);
+        }
     }
 
     private void ShowBoard()
@@ -690,7 +729,16 @@ public class GameGrid : MonoBehaviour
         public override void OnExit(StateMachine fsm)
         {
             GG.Canvas.EnableGrpWin(false);
-            GG.Canvas.EnableBtnStart(false);
+            GG.Canvas.EnableBtnStart(GG._DemoMode);
+        }
+
+        public override void Update(StateMachine fsm)
+        {
+            // In the demo the next game begins by itself.
+            if (GG._DemoMode && Tick() == 4)
+            {
+                GG.NewGame();
+            }
         }
 
         public override void BtnPress(StateMachine fsm, string btnName)

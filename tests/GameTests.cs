@@ -22,11 +22,21 @@ public class GameTests : IDisposable
         }
     }
 
-    private Scene Start(int seed = 1)
+    private Scene Demo(int seed = 1)
     {
         Application.persistentDataPath = m_dir;
         UnityEngine.Random.InitState(seed);
         return new Scene();
+    }
+
+    /// <summary>
+    /// The start, then Start ends the demo.
+    /// </summary>
+    private Scene Start(int seed = 1)
+    {
+        Scene s = Demo(seed);
+        s.Command("start", 0f);
+        return s;
     }
 
     private static int Die(Scene s)
@@ -268,13 +278,46 @@ public class GameTests : IDisposable
     [Fact]
     public void SoundPlaysForDieBallsAndNotWhenOff()
     {
-        Scene s = Start();
-        Assert.Contains("Sound: die", s.Screen());
+        Scene s = Demo();
+        s.Screen();
+        Assert.Contains("Sound: die", s.Command("start", 0f));
         string screen = PlayTurn(s, 0.7f);
         Assert.Contains("Sound: balls", screen);
         Assert.DoesNotContain("Sound: die", screen);
 
         Choose(s, "sound");
         Assert.DoesNotContain("Sound:", s.Command("wait", 10f));
+    }
+
+    [Fact]
+    public void DemoPlaysBothSidesWithTheTutorialUntilStart()
+    {
+        Scene s = Demo();
+        Assert.Contains("Tutorial: The die says", s.Screen());
+        Assert.Equal(0.5f, Time.timeScale);
+        Assert.False(s.Settings.DropGameMode.interactable || s.Settings.DropDifficulty.interactable);
+        // At half speed a phase takes a second: the die, the computer's shift, the fall.
+        Assert.Contains("Turn: Top (calculating)", s.Command("wait", 1.4f));
+        Assert.Contains("Tutorial: Shift one bar", s.Command("wait", 1f));
+        Assert.Contains("Tutorial: Balls fall", s.Command("wait", 1f));
+        Assert.Contains("Turn: Bottom (calculating)", s.Command("wait", 2f));
+
+        bool ended = false;
+        for (int second = 0; second < 400 && !(ended && !s.Canvas.GrpWin.activeSelf); second++)
+        {
+            s.Run(1f);
+            ended |= s.Canvas.GrpWin.activeSelf;
+        }
+        Assert.True(ended);
+        Assert.Contains("Rounds left: 20", s.Canvas.DiceNumGames.text);
+        Assert.False(Directory.Exists(m_dir) && File.Exists(Path.Combine(m_dir, "savegame.txt")));
+
+        string screen = s.Command("start");
+        Assert.Equal(1f, Time.timeScale);
+        Assert.DoesNotContain("Tutorial:", screen);
+        Assert.False(s.Canvas.LabelDemo.enabled);
+        Assert.True(s.Settings.DropGameMode.interactable);
+        Assert.Contains("Rounds left: 20", screen);
+        Assert.Contains("Buttons: settings up down left right", screen);
     }
 }
