@@ -681,9 +681,13 @@ public class GameGrid : MonoBehaviour
             if (Tick() == 1)
             {
                 GG.ComputerMove();
-                GG.Canvas.ShowCalcIcon(false);
                 Next(fsm, "fall");
             }
+        }
+
+        public override void OnExit(StateMachine fsm)
+        {
+            GG.Canvas.ShowCalcIcon(false);
         }
     }
 
