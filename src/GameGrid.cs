@@ -304,6 +304,7 @@ public class GameGrid : MonoBehaviour
     private void StartGame(string phase)
     {
         BtnPress("gameCanvas");
+        m_moveController.SetBoltData(m_barTypes);
         ShowBoard();
         m_fsm.ChangeState(phase);
     }
@@ -384,7 +385,6 @@ public class GameGrid : MonoBehaviour
 
     private void HandOver()
     {
-        m_moveController.SetBoltData(m_barTypes);
         m_moveController.SetBoltPositions(ref m_board._boltPositions);
         m_moveController.SetBallPositions(new List<BallPos>(m_board._ballPositions[0]), new List<BallPos>(m_board._ballPositions[1]));
         m_moveController.SetFinishedBalls(ref m_board._finishedBalls);
