@@ -1,5 +1,5 @@
 /// <summary>
-/// The game's constants. bw is the same class under the name that ab.cs uses.
+/// The game's constants. bw is the same class under the name that MoveController.cs uses.
 /// </summary>
 public class Game
 {

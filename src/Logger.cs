@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// The game's log, written through Debug.Log. bo is the same logger under the name that ab.cs uses.
+/// The game's log, written through Debug.Log. bo is the same logger under the name that MoveController.cs uses.
 /// </summary>
 public class Logger
 {
