@@ -1,3 +1,6 @@
+using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
 /// <summary>
 /// Enumerates every bar shift a dice value allows, scores each, and keeps a small sorted pool of
 /// the top candidates. It can recurse into each candidate's own MoveSearch to weigh the opponent's
@@ -20,7 +23,7 @@ public class MoveSearch
     /// The duplicate-key comparer lets equal scores coexist. Entries stay in ascending score order,
     /// so index 0 is always the weakest kept move.
     /// </summary>
-    private System.Collections.Generic.SortedList<int, MoveState> bestMoves = new System.Collections.Generic.SortedList<int, MoveState>(new DuplicateKeyComparer<int>());
+    private SortedList<int, MoveState> bestMoves = new SortedList<int, MoveState>(new DuplicateKeyComparer<int>());
 
     public MoveSearch(MoveController moveController)
     {
@@ -150,7 +153,7 @@ public class MoveSearch
             int limit = bestMove.Score * percentBest / 100;
             int selectedScore = 0;
             bestMove = bestMoves.Values[0];
-            foreach (System.Collections.Generic.KeyValuePair<int, MoveState> item in bestMoves)
+            foreach (KeyValuePair<int, MoveState> item in bestMoves)
             {
                 MoveState value = item.Value;
                 // The score must exceed the running value, which starts at 0. Kept moves with a
@@ -176,7 +179,7 @@ public class MoveSearch
         int bestScore = int.MinValue;
         int count = 0;
         bestMove = bestMoves.Values[0];
-        foreach (System.Collections.Generic.KeyValuePair<int, MoveState> item in bestMoves)
+        foreach (KeyValuePair<int, MoveState> item in bestMoves)
         {
             MoveState value = item.Value;
             count += value._bestMoves.CalcMoveCombs(ref value, diceValue, players, direction, depth, weight);
@@ -212,7 +215,7 @@ public class Combination
 }
 public class CombinationList
 {
-    public System.Collections.Generic.List<Combination> Combinations = new System.Collections.Generic.List<Combination>();
+    public List<Combination> Combinations = new List<Combination>();
 }
 /// <summary>
 /// A snapshot of a position. Bolt offsets are indexed by row, with rows 0 and NUM_BOLTS+1 as the
@@ -288,7 +291,7 @@ public class CombinationGenerator
 {
     public static bool DebugCombinations;
 
-    public System.Collections.Generic.Dictionary<int, CombinationList> CombinationMap;
+    public Dictionary<int, CombinationList> CombinationMap;
 
     public CombinationGenerator()
     {
@@ -300,7 +303,7 @@ public class CombinationGenerator
     /// </summary>
     public void CreateCombinationMap()
     {
-        CombinationMap = new System.Collections.Generic.Dictionary<int, CombinationList>();
+        CombinationMap = new Dictionary<int, CombinationList>();
         for (int i = 0; i <= bw.DICE_RANDRANGE_MAX; i++)
         {
             CombinationMap.Add(i + 1, new CombinationList());
@@ -506,7 +509,7 @@ public class MoveController
 
     private DifficultyLevel currentLevel;
 
-    private System.Collections.Generic.List<int[]> boltGrid = new System.Collections.Generic.List<int[]>();
+    private List<int[]> boltGrid = new List<int[]>();
 
     private bn[] ballComparers = new bn[2]
     {
@@ -533,7 +536,7 @@ public class MoveController
         }
     }
 
-    public void SetBoltData(System.Collections.Generic.List<int> barTypes)
+    public void SetBoltData(List<int> barTypes)
     {
         int margin = bw.RANGE_BOLT_X * 2;
         int rightStart = margin + bw.NUM_PIECES;
@@ -567,7 +570,7 @@ public class MoveController
         System.Array.Copy(positions, CurrentMove._boltPositions, positions.Length);
     }
 
-    public void SetBallPositions(System.Collections.Generic.List<BallPos> firstPlayerBalls, System.Collections.Generic.List<BallPos> secondPlayerBalls)
+    public void SetBallPositions(List<BallPos> firstPlayerBalls, List<BallPos> secondPlayerBalls)
     {
         for (int i = 0; i < bw.NUM_BALLS; i++)
         {
@@ -590,7 +593,7 @@ public class MoveController
         }
     }
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private void MarkBall(ref MoveState state, helper.Size2 ball)
     {
         int column = rowCenter + ball.X;
@@ -612,7 +615,7 @@ public class MoveController
         }
     }
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private int CountHoleDistance(ref MoveState state, int x, int row, int step)
     {
         int distance = 0;
@@ -633,7 +636,7 @@ public class MoveController
         return distance;
     }
 
-    [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.AggressiveInlining)]
+    [MethodImpl(MethodImplOptions.AggressiveInlining)]
     private int CountMatchingRows(ref MoveState state, int x, int row, int step, int cellValue)
     {
         int count = 0;
