@@ -153,9 +153,8 @@ public class MoveSearch
             int limit = bestMove.Score * percentBest / 100;
             int selectedScore = 0;
             bestMove = bestMoves.Values[0];
-            foreach (KeyValuePair<int, MoveState> item in bestMoves)
+            foreach (MoveState value in bestMoves.Values)
             {
-                MoveState value = item.Value;
                 // The score must exceed the running value, which starts at 0. Kept moves with a
                 // score of zero or less are therefore never chosen here unless they are the
                 // index-0 fallback.
@@ -186,10 +185,10 @@ public class MoveSearch
             MoveState reply = value._bestMoves.GetBestMove();
             // The pool's keys keep the original scores, so the list order is not re-sorted after
             // this adjustment.
-            int score = (item.Value.Score = value.Score + weight * reply.Score);
-            if (score > bestScore)
+            value.Score += weight * reply.Score;
+            if (value.Score > bestScore)
             {
-                bestScore = score;
+                bestScore = value.Score;
                 bestMove = value;
             }
         }
@@ -293,10 +292,6 @@ public class CombinationGenerator
 
     public Dictionary<int, CombinationList> CombinationMap;
 
-    public CombinationGenerator()
-    {
-    }
-
     /// <summary>
     /// Map keys run from 1 to DICE_RANDRANGE_MAX+1, but only the entries for dice values 1 to 3 are
     /// filled here.
@@ -389,8 +384,7 @@ public class CombinationGenerator
 
     private void AddCombination(ref int[] positions, ref int[] variations, ref int count, int diceValue)
     {
-        Combination value = new Combination(positions, variations);
-        CombinationMap[diceValue].Combinations.Add(value);
+        CombinationMap[diceValue].Combinations.Add(new Combination(positions, variations));
         if (DebugCombinations)
         {
             string text = "pos: ";
@@ -420,20 +414,18 @@ public class CombinationGenerator
             pattern[4],
             pattern[5]
         };
-        int secondCount = pattern[4];
-        int thirdCount = pattern[5];
         int[] variations = new int[3];
         int[] positions = new int[3];
         int count = 0;
         for (int sign1 = -1; sign1 <= 1; sign1 += 2)
         {
             variations[0] = pattern[0] * sign1;
-            if (secondCount > 0)
+            if (boltCounts[1] > 0)
             {
                 for (int sign2 = -1; sign2 <= 1; sign2 += 2)
                 {
                     variations[1] = pattern[1] * sign2;
-                    if (thirdCount > 0)
+                    if (boltCounts[2] > 0)
                     {
                         for (int sign3 = -1; sign3 <= 1; sign3 += 2)
                         {
@@ -531,8 +523,7 @@ public class MoveController
         rowCenter = rowLength / 2;
         for (int i = 0; i < rowCount; i++)
         {
-            int[] item = new int[rowLength];
-            boltGrid.Add(item);
+            boltGrid.Add(new int[rowLength]);
         }
     }
 
@@ -553,7 +544,7 @@ public class MoveController
                 if (i == 0 || i == rowCount - 1)
                 {
                     // Because inset is 0, every cell in the top and bottom rows is 0.
-                    int cell = ((k >= inset && bw.NUM_PIECES - inset > k) ? 0 : (-1));
+                    int cell = k >= inset && bw.NUM_PIECES - inset > k ? 0 : -1;
                     boltGrid[i][margin + k] = cell;
                 }
                 else
@@ -588,8 +579,7 @@ public class MoveController
     {
         for (int i = 0; i < balls.Length; i++)
         {
-            helper.Size2 size = balls[i];
-            MarkBall(ref state, size);
+            MarkBall(ref state, balls[i]);
         }
     }
 
