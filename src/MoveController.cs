@@ -228,7 +228,7 @@ public class MoveState
     public MoveSearch _bestMoves;
     public int[] _boltPositions = new int[bw.NUM_BOLTS + 2];
     public int[] _finishedBalls = new int[bw.NUM_PLAYERS];
-    public BallPos[][] _ballPositions = new BallPos[2][];
+    public BallPos[][] _ballPositions = new BallPos[bw.NUM_PLAYERS][];
 
     public MoveState()
     {
@@ -534,7 +534,7 @@ public class MoveController
         int inset = 0;
         for (int i = 0; i < rowCount; i++)
         {
-            for (int j = 0; j < bw.RANGE_BOLT_X * 2; j++)
+            for (int j = 0; j < margin; j++)
             {
                 boltGrid[i][j] = -1;
                 boltGrid[i][rightStart + j] = -1;
@@ -653,13 +653,13 @@ public class MoveController
     public int CalculateMoveScore(ref MoveState state, int[] players, int direction)
     {
         playerOrder = players;
-        int[] scores = new int[2];
+        int[] scores = new int[bw.NUM_PLAYERS];
         int finishRow = (rowCount - 1) * players[1];
         int startRow = (rowCount - 1) * players[0];
-        for (int i = 0; i < 2; i++)
+        for (int i = 0; i < bw.NUM_PLAYERS; i++)
         {
             int player = playerOrder[i];
-            int otherPlayer = (player + 1) % 2;
+            int otherPlayer = (player + 1) % bw.NUM_PLAYERS;
             MarkBalls(ref state, ref state._ballPositions[otherPlayer]);
             System.Array.Copy(state._ballPositions[player], sortedBalls, bw.NUM_BALLS);
             // Balls are processed in a sorted order and each one is marked after it moves. A ball
