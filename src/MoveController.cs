@@ -549,8 +549,8 @@ public class MoveController
                 }
                 else
                 {
-                    int index = barTypes[i - 1];
-                    boltGrid[i][margin + k] = bw.BARS[index, k];
+                    int barType = barTypes[i - 1];
+                    boltGrid[i][margin + k] = bw.BARS[barType, k];
                 }
             }
         }
@@ -598,10 +598,10 @@ public class MoveController
     {
         for (int i = 0; i < balls.Length; i++)
         {
-            helper.Size2 size = balls[i];
-            int column = rowCenter + size.X;
-            int index = column - state._boltPositions[size.Y];
-            boltGrid[size.Y][index] -= 1000;
+            helper.Size2 ball = balls[i];
+            int column = rowCenter + ball.X;
+            int index = column - state._boltPositions[ball.Y];
+            boltGrid[ball.Y][index] -= 1000;
         }
     }
 
@@ -790,8 +790,8 @@ public class MoveController
     {
         // Pushes the level's depth and percentage into the shared static fields before searching,
         // so this must follow SetCurrentEvaluation.
-        moveSearch.SetEvalValues(currentLevel.SEARCH_ITERATIONS, currentLevel.PERECENT_BEST);
-        bo.Log("SetEvalValues: iter: " + currentLevel.SEARCH_ITERATIONS + " percent: " + currentLevel.PERECENT_BEST);
+        moveSearch.SetEvalValues(currentLevel.SEARCH_ITERATIONS, currentLevel.PERCENT_BEST);
+        bo.Log("SetEvalValues: iter: " + currentLevel.SEARCH_ITERATIONS + " percent: " + currentLevel.PERCENT_BEST);
         return moveSearch.CalcMoveCombs(ref state, diceValue, players, direction, depth, weight);
     }
 
@@ -812,7 +812,7 @@ public class DifficultyLevel
 
     public int SEARCH_ITERATIONS;
 
-    public int PERECENT_BEST;
+    public int PERCENT_BEST;
 
     public DifficultyLevel(int[] normalValues, int[] holeValues, int startValue, int finishValue, int searchIterations, int percentBest)
     {
@@ -821,6 +821,6 @@ public class DifficultyLevel
         VALUE_START = startValue;
         VALUE_FINISH = finishValue;
         SEARCH_ITERATIONS = searchIterations;
-        PERECENT_BEST = percentBest;
+        PERCENT_BEST = percentBest;
     }
 }
