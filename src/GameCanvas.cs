@@ -49,7 +49,7 @@ public class GameCanvas : MonoBehaviour
 
     public void SetEnabled(bool enabled)
     {
-        base.gameObject.SetActive(enabled);
+        gameObject.SetActive(enabled);
         GameGrid.GG.gameObject.SetActive(enabled);
     }
 
@@ -117,7 +117,7 @@ public class GameCanvas : MonoBehaviour
     {
         rounds = Mathf.Max(0, rounds);
         // Fewer than 10 remaining rounds are shown in red. Negative counts are shown as 0.
-        DiceNumGames.color = ((rounds >= 10) ? Color.white : Color.red);
+        DiceNumGames.color = rounds >= 10 ? Color.white : Color.red;
         DiceNumGames.text = Localization.LC.GetItem("remaining_rounds") + rounds;
     }
 
@@ -140,8 +140,7 @@ public class GameCanvas : MonoBehaviour
 
     public void SetScore(int player, int score)
     {
-        string text = string.Empty + score;
-        LabelScores[player].text = text;
+        LabelScores[player].text = score.ToString();
     }
 
     public void ShowCalcIcon(bool show)
@@ -158,7 +157,7 @@ public class GameCanvas : MonoBehaviour
 
     private void Update()
     {
-        InfoCalc.transform.Rotate(0f, 0f, 0f - Time.deltaTime * bw.INFOCALC_ROT_SPEED);
+        InfoCalc.transform.Rotate(0f, 0f, -Time.deltaTime * bw.INFOCALC_ROT_SPEED);
         // This toggles the demo label about every 0.8 seconds, which makes it blink. It does this
         // regardless of EnableDemo, which only sets the Text component's enabled state.
         float wave = Mathf.Sin(Time.time * 4f);
