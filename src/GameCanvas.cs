@@ -130,8 +130,8 @@ public class GameCanvas : MonoBehaviour
     {
         LabelPlayers[player].color = PlayerColors[player];
         LabelScores[player].color = PlayerColors[player];
-        LabelPlayers[(player + 1) % 2].color = inactiveColor;
-        LabelScores[(player + 1) % 2].color = inactiveColor;
+        LabelPlayers[(player + 1) % bw.NUM_PLAYERS].color = inactiveColor;
+        LabelScores[(player + 1) % bw.NUM_PLAYERS].color = inactiveColor;
         InfoPlayer.color = PlayerColors[player];
         // The player indicator is turned 180 degrees for player 1, so it points at that player's
         // side.
