@@ -11,9 +11,9 @@ public class SettingsCanvas : MonoBehaviour
 
     private int m_soundOnOff = 1;
 
-    public void SetEnabled( bool a )
+    public void SetEnabled( bool enabled )
     {
-        gameObject.SetActive( a );
+        gameObject.SetActive( enabled );
     }
 
     public void BtnSettingsOk()
@@ -31,10 +31,10 @@ public class SettingsCanvas : MonoBehaviour
         else
         {
             // In demo mode there is no confirmation and no save is touched.
-            GameGrid.GG.ShowModalCanvas( "are_you_sure", ( bool a )=>
+            GameGrid.GG.ShowModalCanvas( "are_you_sure", ( bool confirmed )=>
             {
                 // On yes, the save game is deleted before NewGame runs.
-                if( a )
+                if( confirmed )
                 {
                     // yes
                     GameGrid.GG.DeleteSaveGame();
@@ -57,9 +57,9 @@ public class SettingsCanvas : MonoBehaviour
         }
         else
         {
-            GameGrid.GG.ShowModalCanvas( "are_you_sure", ( bool a )=>
+            GameGrid.GG.ShowModalCanvas( "are_you_sure", ( bool confirmed )=>
                                           {
-                if( a )
+                if( confirmed )
                 {
                    // yes
                    GameGrid.GG.LoadGame();
@@ -74,10 +74,10 @@ public class SettingsCanvas : MonoBehaviour
 
     }  
  
-    public void SetPlayerModeEnable( bool a )
+    public void SetPlayerModeEnable( bool enabled )
     {
-        DropGameMode.interactable = a;
-        DropDifficulty.interactable = a;
+        DropGameMode.interactable = enabled;
+        DropDifficulty.interactable = enabled;
     }
 
     public void SetPlayerMode()
@@ -102,12 +102,12 @@ public class SettingsCanvas : MonoBehaviour
         BtnSetSound( ( m_soundOnOff + 1 ) % 2 );
     }
 
-    public void BtnSetSound( int a )
+    public void BtnSetSound( int soundOnOff )
     {
-        m_soundOnOff = a;
+        m_soundOnOff = soundOnOff;
         // The cross is shown only when sound is 0. Any nonzero value counts as on.
-        Cross.SetActive( a == 0 );
-        GameGrid.GG.SetSoundOnOff( a );
+        Cross.SetActive( soundOnOff == 0 );
+        GameGrid.GG.SetSoundOnOff( soundOnOff );
     }
 
     public void SetLanguage()

@@ -4,21 +4,21 @@ public class SoundCtrl : MonoBehaviour
 {
     public AudioSource[] Sounds;
 
-    public void PlaySound( int a, bool loop = false )
+    public void PlaySound( int index, bool loop = false )
     {
         // Only the upper bound is checked, so a negative index still throws.
-        if( a < Sounds.Length )
+        if( index < Sounds.Length )
         {
-            Sounds[a].Play();
-            Sounds[a].loop = loop;
+            Sounds[index].Play();
+            Sounds[index].loop = loop;
         }
     }
 
-    public void StopSound( int a )
+    public void StopSound( int index )
     {
-        if( a < Sounds.Length )
+        if( index < Sounds.Length )
         {
-            Sounds[a].Stop();
+            Sounds[index].Stop();
         }
     }
 }

@@ -18,9 +18,9 @@ namespace statemachine
             }
         }
 
-        public bool HasFollowState( string a )
+        public bool HasFollowState( string stateName )
         {
-            return m_followStates != null && System.Array.IndexOf( m_followStates, a ) >= 0;
+            return m_followStates != null && System.Array.IndexOf( m_followStates, stateName ) >= 0;
         }
 
         public virtual void OnEnter( StateMachine fsm )
