@@ -13,7 +13,7 @@ public class SwipeDetector
 
     private SwipeGesture m_gesture;
     private Vector2 m_start;
-    private Vector3 m_SwipedPos;
+    private Vector3 m_swipedPos;
     private bool m_hasDown = false;
     private float m_minSqrDist;
 
@@ -38,7 +38,7 @@ public class SwipeDetector
 
     public Vector3 GetPos()
     {
-        return m_SwipedPos;
+        return m_swipedPos;
     }
 
     public void Update()
@@ -51,7 +51,7 @@ public class SwipeDetector
             m_hasDown = true;
             m_gesture = SwipeGesture.SWIPE_DN;
             m_start = Input.mousePosition;
-            m_SwipedPos = Input.mousePosition;
+            m_swipedPos = Input.mousePosition;
          Logger.Log( "DOWN");
         }
         else if( Input.GetMouseButtonUp(0) )
